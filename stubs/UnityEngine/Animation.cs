@@ -81,8 +81,9 @@ namespace UnityEngine
         {
             var controller = runtimeAnimatorController;
             if (controller == null) return;
+            // A trigger does not restart the state that it leads to while that state plays.
             foreach (var trigger in triggers)
-                if (controller.triggers.TryGetValue(trigger, out var state)) Play(state);
+                if (controller.triggers.TryGetValue(trigger, out var state) && state != currentState) Play(state);
             triggers.Clear();
             if (currentState == null || !controller.clips.TryGetValue(currentState, out var clip)) return;
             int play = plays;

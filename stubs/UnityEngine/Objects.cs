@@ -91,7 +91,8 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            transform = Attach(new Transform());
+            transform = new Transform();
+            Attach(transform);
             all.Add(this);
         }
 
@@ -229,6 +230,8 @@ namespace UnityEngine
             set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
         }
 
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
     }
 
