@@ -138,7 +138,7 @@ public class player_moving : MonoBehaviour
 
         cutscene_logic();
 
-        mouse_visiblity();
+        if (attack_scrip.player_num == 1) mouse_visiblity();
 
 		
 
