@@ -128,7 +128,7 @@ public class sasuke_moves : MonoBehaviour
         
 
 
-        if (movesets.using_special)
+        if (movesets.using_special && !move.cutscene_movement_check)
         {
             move.cutscene_movement_check = true;
             movesets.anim_man.change_animation_state(start_special);
