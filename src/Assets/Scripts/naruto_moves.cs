@@ -171,6 +171,7 @@ public class naruto_moves : MonoBehaviour
             movesets.anim_man.change_animation_state(movesets.anim_man.Player_idle);
             movesets.using_special = false;
             move.allow_moves();
+            clone_end = false;
         }
     }
 
