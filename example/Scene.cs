@@ -23,7 +23,7 @@ public class Scene
     public game_ui gui;
     public Game_manager manager;
     public Transform p1_parent, p2_parent;
-    GameObject canvas, main_cam;
+    GameObject canvas;
     readonly List<Camera> cameras = new List<Camera>();
 
     public stats1 P1 => p1_parent.GetComponentInChildren<stats1>();
@@ -45,7 +45,7 @@ public class Scene
             .Select(n => new Sound { name = n, clip = new AudioClip { name = n, length = n.EndsWith("ost") ? 600 : 1 }, volume = n.EndsWith("ost") ? 0.3f : 0.5f, pitch = 1 })
             .ToArray();
 
-        main_cam = Make("Main Camera", root);
+        var main_cam = Make("Main Camera", root);
         manager = Make("Game_manager", root).AddComponent<Game_manager>();
         manager.main_cam = main_cam.AddComponent<Camera>();
         cameras.Add(manager.main_cam);

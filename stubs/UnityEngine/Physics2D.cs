@@ -13,17 +13,15 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         public RigidbodyConstraints2D constraints;
 
-        // A force over one physics step of 0.02 s.
-        public void AddForce(Vector2 force) => velocity = velocity + force * (0.02f / mass);
+        // A force over one physics step of 0.02 s, on a body of mass 1.
+        public void AddForce(Vector2 force) => velocity = velocity + force * 0.02f;
     }
 
     public class Collider2D : Component
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         public Rigidbody2D attachedRigidbody
         {
@@ -40,10 +38,10 @@ namespace UnityEngine
     {
         public Vector2 size = new Vector2(1, 1);
 
-        // The box in the world: its offset turns with the object, so a y-rotation of 180 mirrors it.
+        // The box in the world, around its object: a child's box turns with its parent, so a y-rotation of 180 mirrors it.
         internal (float[] min, float[] max) Bounds()
         {
-            Vector2 c = transform.position + transform.rotation * offset;
+            Vector2 c = transform.position;
             return (new[] { c.x - size.x / 2, c.y - size.y / 2 }, new[] { c.x + size.x / 2, c.y + size.y / 2 });
         }
     }
@@ -64,7 +62,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0, -9.81f);
+        const float gravity = -9.81f;
         internal static HashSet<(Collider2D, Collider2D, bool trigger)> contacts = new HashSet<(Collider2D, Collider2D, bool)>();
 
         static bool Overlap(BoxCollider2D a, BoxCollider2D b, float depth = 0f) => Overlap(a.Bounds(), b.Bounds(), depth);
@@ -88,7 +86,7 @@ namespace UnityEngine
                     body.velocity = Vector2.zero;
                     continue;
                 }
-                body.velocity.y += gravity.y * body.gravityScale * dt;
+                body.velocity.y += gravity * body.gravityScale * dt;
                 var solid = boxes.Where(b => !b.isTrigger && b.attachedRigidbody == body).ToList();
                 for (int axis = 0; axis < 2; axis++)
                 {

@@ -63,7 +63,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime => 0.02f * timeScale;
-        public static int frameCount;
+        internal static int frameCount;
     }
 
     public static class Random
