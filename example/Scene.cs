@@ -66,7 +66,9 @@ public class Scene
         var menu_bg = Make("menu_bg", canvas.transform);
         var volume = Make("volume_panel", canvas.transform, active: false);
         var controls = Make("controls_panel", canvas.transform, active: false);
-        var select = Make("character_select", canvas.transform, active: false);
+        // The select panel sits in a menu object of Menu_Ui, so that Swap_Ui(true) hides it with the menu.
+        var menu_screen = Make("menu_screen", canvas.transform);
+        var select = Make("character_select", menu_screen.transform, active: false);
         Make("naruto_portrait", select.transform, -2, 1);
         Make("sasuke_portrait", select.transform, 2, 1);
         var p1_select = Make("P1_select", select.transform);
@@ -95,7 +97,7 @@ public class Scene
         Set(menu, "settings", buttons[2]);
         Set(menu, "Ingame_characters", new[] { Naruto(root), Sasuke(root) });
         Set(menu, "CharacterSelect_UI", new[] { select });
-        Set(menu, "Menu_Ui", buttons.Select(b => b.gameObject).ToArray());
+        Set(menu, "Menu_Ui", buttons.Select(b => b.gameObject).Append(menu_screen).ToArray());
         Set(menu, "Game_Ui", new[] { hud });
         Set(menu, "Settings_Ui", new[] { controls });
         Set(menu, "player1_select", new[] { p1_select });

@@ -7,26 +7,26 @@ public class MenuTests : GameTest
     public void Start_shows_the_menu_and_plays_its_music()
     {
         var shown = Run("show");
-        Assert.Contains("ui: start_Btn controls_Btn settings_Btn menu_bg\n", shown);
+        Assert.Contains("ui: start_Btn controls_Btn settings_Btn menu_bg menu_screen\n", shown);
         Assert.Contains("playing: menu_ost 0.3\n", shown);
     }
 
     [Fact]
     public void Settings_set_each_volume_within_zero_and_three_times_its_sound()
     {
-        Assert.Contains("ui: menu_bg volume_panel [sfx_slider ingame_slider menu_slider]\n", Run("click Settings", "show"));
+        Assert.Contains("ui: menu_bg volume_panel [sfx_slider ingame_slider menu_slider] menu_screen\n", Run("click Settings", "show"));
         Run("slider 0 2", "slider 1 -1", "slider 2 0.6", "click Done_volume_change");
         Assert.Equal(1.5f, Sound("no_energy").volume, 3);
         Assert.Equal(0f, Sound("ingame_ost").volume);
         Assert.Equal(0.6f, Sound("menu_ost").volume, 3);
-        Assert.Contains("ui: start_Btn controls_Btn settings_Btn menu_bg\n", Run("show"));
+        Assert.Contains("ui: start_Btn controls_Btn settings_Btn menu_bg menu_screen\n", Run("show"));
     }
 
     [Fact]
     public void Controls_open_and_close()
     {
-        Assert.Contains("ui: menu_bg controls_panel\n", Run("click Controls", "show"));
-        Assert.Contains("ui: start_Btn controls_Btn settings_Btn menu_bg\n", Run("click back_From_controls_Btn", "show"));
+        Assert.Contains("ui: menu_bg controls_panel menu_screen\n", Run("click Controls", "show"));
+        Assert.Contains("ui: start_Btn controls_Btn settings_Btn menu_bg menu_screen\n", Run("click back_From_controls_Btn", "show"));
     }
 
     [Fact]
@@ -58,7 +58,9 @@ public class MenuTests : GameTest
     public void Pause_freezes_the_game_resume_brings_it_back_and_exit_returns_to_the_menu()
     {
         Match();
-        Assert.Contains("pause_msg", Run("click Pause_Game", "show"));
+        var paused = Run("click Pause_Game", "show");
+        Assert.Contains("pause_msg", paused);
+        Assert.DoesNotContain("character_select", paused);
         Assert.False(Sound("ingame_ost").isPlaying);
         Run("wait 49");
         Assert.Equal(1f, Time.timeScale);
@@ -69,7 +71,8 @@ public class MenuTests : GameTest
         Run("click Exit_Game", "wait 1");
         Assert.True(P1 == null && P2 == null && Sound("menu_ost").isPlaying);
         Assert.Equal(("", "", 1), (scene.menu.P1_choice, scene.menu.P2_choice, scene.menu.player_num_check));
-        Assert.Contains("ui: start_Btn controls_Btn settings_Btn menu_bg\n", Run("show"));
+        Assert.Contains("ui: start_Btn controls_Btn settings_Btn menu_bg menu_screen\n", Run("show"));
+        Assert.Contains("menu_screen [character_select", Run("click PlayerSelect", "show"));
         Match("sasuke", "naruto");
         Assert.Equal(("sasuke", "naruto"), (P1._name, P2._name));
     }
