@@ -15,6 +15,8 @@ public class FightTests : GameTest
         Assert.True(P1.transform.position.x < x - 0.6f && P1.transform.rotation.y != 0);
         Run("hold LeftArrow 10");
         Assert.True(P2.transform.position.x < 2.6f && P2.transform.rotation.y != 0);
+        Run("hold D 150");
+        Assert.Equal(P2.transform.position.x - 0.8f, P1.transform.position.x, 2);
     }
 
     [Fact]

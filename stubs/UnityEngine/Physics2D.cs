@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, written for this project from what its scripts call: not Unity's code.
-// 2D physics with box colliders: bodies under gravity stop at solid colliders without a body, and
+// 2D physics with box colliders: bodies under gravity stop at the solid colliders of the ground and of other bodies, and
 // overlaps send their trigger and collision messages.
 using System;
 using System.Collections.Generic;
@@ -77,7 +77,7 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             var boxes = PlayerLoop.Live<BoxCollider2D>();
-            var walls = boxes.Where(b => !b.isTrigger && b.attachedRigidbody == null).ToList();
+            var walls = boxes.Where(b => !b.isTrigger).ToList();
             var touching = new HashSet<(Collider2D, Collider2D)>();
             foreach (var body in PlayerLoop.Live<Rigidbody2D>())
             {
@@ -93,7 +93,7 @@ namespace UnityEngine
                     float step = (axis == 0 ? body.velocity.x : body.velocity.y) * dt;
                     body.transform.position += axis == 0 ? new Vector3(step, 0, 0) : new Vector3(0, step, 0);
                     foreach (var box in solid)
-                        foreach (var wall in walls)
+                        foreach (var wall in walls.Except(solid))
                             if (step != 0 && Overlap(box, wall, 1e-4f))
                             {
                                 var (min, max) = box.Bounds();
