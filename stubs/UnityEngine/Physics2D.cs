@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, written for this project from what its scripts call: not Unity's code.
-// 2D physics with box colliders: bodies under gravity stop at the solid colliders of the ground and of other bodies, and
+// 2D physics with box colliders: bodies under gravity stop at every solid collider but their own, and
 // overlaps send their trigger and collision messages.
 using System;
 using System.Collections.Generic;
