@@ -29,6 +29,8 @@ public class FightTests : GameTest
         Assert.Equal(-2f, P1.transform.position.y, 2);
         Run("wait 30", "hold W 1", "wait 10");
         Assert.True(P1.transform.position.y > -1.5f);
+        Run("wait 80", "hold D 10", "hold W+D 5", "hold D 40", "wait 30");
+        Assert.Equal(0.3f, P1.transform.position.x, 1);
     }
 
     [Fact]

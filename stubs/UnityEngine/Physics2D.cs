@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine, written for this project from what its scripts call: not Unity's code.
-// 2D physics with box colliders: bodies under gravity stop at every solid collider but their own, and
-// overlaps send their trigger and collision messages.
+// 2D physics with box colliders: bodies under gravity stop at every solid collider but their own, pushed out
+// where they overlap least, and overlaps send their trigger and collision messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,9 +70,11 @@ namespace UnityEngine
         static bool Overlap((float[] min, float[] max) a, (float[] min, float[] max) b, float depth)
         {
             for (int i = 0; i < 2; i++)
-                if (Math.Min(a.max[i], b.max[i]) - Math.Max(a.min[i], b.min[i]) <= depth) return false;
+                if (Depth(a.min, a.max, b.min, b.max, i) <= depth) return false;
             return true;
         }
+
+        static float Depth(float[] minA, float[] maxA, float[] minB, float[] maxB, int axis) => Math.Min(maxA[axis], maxB[axis]) - Math.Max(minA[axis], minB[axis]);
 
         internal static void Simulate(float dt)
         {
@@ -96,11 +98,13 @@ namespace UnityEngine
                         foreach (var wall in walls.Except(solid))
                             if (step != 0 && Overlap(box, wall, 1e-4f))
                             {
+                                // Out along the axis where the two overlap least, away from the wall's centre.
                                 var (min, max) = box.Bounds();
                                 var (wallMin, wallMax) = wall.Bounds();
-                                float back = step > 0 ? wallMin[axis] - max[axis] : wallMax[axis] - min[axis];
-                                body.transform.position += axis == 0 ? new Vector3(back, 0, 0) : new Vector3(0, back, 0);
-                                if (axis == 0) body.velocity.x = 0; else body.velocity.y = 0;
+                                int least = Depth(min, max, wallMin, wallMax, 0) < Depth(min, max, wallMin, wallMax, 1) ? 0 : 1;
+                                float back = min[least] + max[least] >= wallMin[least] + wallMax[least] ? wallMax[least] - min[least] : wallMin[least] - max[least];
+                                body.transform.position += least == 0 ? new Vector3(back, 0, 0) : new Vector3(0, back, 0);
+                                if (least == 0) body.velocity.x = 0; else body.velocity.y = 0;
                                 touching.Add((box, wall));
                             }
                 }
