@@ -65,7 +65,7 @@ public class FightTests : GameTest
     public void Block_takes_hits_on_the_shield_until_it_breaks_then_the_shield_refills()
     {
         Close();
-        Run("hold Keypad5+G 1", "hold Keypad5 9");
+        Run("hold Keypad5+G 1", "hold Keypad5 9", "wait 1");
         Assert.Equal((100f, 16f), (P2.health, P2.moves.shieldHealth));
         P2.moves.shieldHealth = 2;
         Run("hold Keypad5+G 1", "hold Keypad5 9");

@@ -289,7 +289,7 @@ public class Movesets : MonoBehaviour
         blocking = false;
         canblock = true;
         canAttack = true;
-        shieldcooldown = 3f;
+        shieldcooldown = 10f;
         stats.Can_Be_damaged = true;
     }
 
