@@ -38,6 +38,7 @@ public class MoveTests : GameTest
         Assert.Equal((75f, 90f, true), (P1.Energy, P2.health, P2.movement.knockedback));
         Run("wait 100", "hold Keypad5+Y 2", "hold Keypad5 1", "hold Keypad5+G 1", "hold Keypad5 60");
         Assert.Equal((50f, 90f, 9f), (P1.Energy, P2.health, P2.moves.shieldHealth));
+        Assert.Null(GameObject.Find("fireball(Clone)"));
     }
 
     [Fact]

@@ -86,6 +86,7 @@ public class fireball1 : MonoBehaviour
             else if (enemy.moves.blocking)
             {
                 enemy.moves.shieldHealth -= (firedamage - 1);
+                Destroy(this.gameObject, 0.5f);
             }
         }
         else
