@@ -45,11 +45,14 @@ public class MoveTests : GameTest
     public void Narutos_clone_leads_into_the_rasengan_and_a_miss_lets_him_play_on_after_the_cooldown()
     {
         Match();
+        Run("hold A 1", "wait 5");
         Run(Ultimate);
-        Run("wait 40");
+        Run("wait 5");
+        Assert.True(GameObject.Find("kunai(Clone)").GetComponent<Rigidbody2D>().velocity.x < 0);
+        Run("wait 35");
         Assert.False(P1.moves.usingUlt);
         Assert.Equal((50f, 100f), (P1.Energy, P2.health));
-        Run("wait 120");
+        Run("wait 120", "hold D 1");
         Assert.True(P1.moves.canUlt);
         Close(1);
         Run(Ultimate);

@@ -340,7 +340,7 @@ public class naruto_moves : MonoBehaviour
         kun = Instantiate(kunai, kunai.transform.position, kunai.transform.rotation);
         kun.SetActive(true);
         rb = kun.GetComponent<Rigidbody2D>();
-        rb.AddForce(Vector2.right * speed * Time.deltaTime);
+        rb.AddForce((transform.rotation.y == 0f ? Vector2.right : Vector2.left) * speed * Time.fixedDeltaTime);
         Destroy(kun, 2.2f);
     }
 }
