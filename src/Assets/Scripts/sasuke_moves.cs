@@ -322,7 +322,7 @@ public class sasuke_moves : MonoBehaviour
 
 
 
-        GameObject fb = Instantiate(fireball, FbPoint.position, transform.rotation) as GameObject;
+        GameObject fb = Instantiate(fireball, FbPoint.position, transform.rotation);
 
 
 
