@@ -265,12 +265,6 @@ public class Menu_Manager : MonoBehaviour
 
             foreach (GameObject item in Ingame_characters)
             {
-                attacking atk_manager;
-                stats1 check;
-                atk_manager = item.GetComponent<attacking>();
-                check = item.GetComponent<stats1>();
-
-
                 if (item.name == P1_choice)
                 {
                     P1_Prefab = Instantiate(item, item.transform.position, item.transform.rotation, p1_parent);
