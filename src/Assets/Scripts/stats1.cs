@@ -119,18 +119,18 @@ public class stats1 : MonoBehaviour
 
 
         //names
-        string __name__ = "";
-        int q = gameObject.name.Length - 7;
+        string cut_name = "";
+        int name_length = gameObject.name.Length - 7;
 
-        for (int i = 0; i < q + 1; i++)
+        for (int i = 0; i < name_length + 1; i++)
         {
 
 
-            __name__ += gameObject.name[i];
+            cut_name += gameObject.name[i];
 
-            if (i == q - 1)
+            if (i == name_length - 1)
             {
-                _name = __name__;
+                _name = cut_name;
             }
 
         }
