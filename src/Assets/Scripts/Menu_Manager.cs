@@ -179,7 +179,7 @@ public class Menu_Manager : MonoBehaviour
     }
 
 
-    public void Char_Select(string name_p2)
+    public void Char_Select(string choice)
     {
         
 
@@ -188,7 +188,7 @@ public class Menu_Manager : MonoBehaviour
             P1_selecting = true;
             if (P1_selecting && P1_canSelect)
             {
-                P1_choice = name_p2;
+                P1_choice = choice;
             }
         }
         if (player_num_check == 2)
@@ -196,7 +196,7 @@ public class Menu_Manager : MonoBehaviour
             P2_selecting = true;
             if (P2_selecting && P2_canSelect)
             {
-                P2_choice = name_p2;
+                P2_choice = choice;
             }
 
         }
