@@ -43,8 +43,8 @@ public class attacking : MonoBehaviour
             if (moves.using_combo)
             {
                 enemyDetected = true;
-                int temp_ = Random.Range(1, 3);
-                FindObjectOfType<Audiomanager>().Play("hit_s"+temp_);
+                int index = Random.Range(1, 3);
+                FindObjectOfType<Audiomanager>().Play("hit_s"+index);
                 enemy = collision.GetComponent<stats1>();
             }
             
@@ -58,8 +58,8 @@ public class attacking : MonoBehaviour
     //Animation Events
     public void play_hit_sound()
     {
-        int temp_ = Random.Range(1, 3);
-        FindObjectOfType<Audiomanager>().Play( stats._name+"hit" +temp_);
+        int index = Random.Range(1, 3);
+        FindObjectOfType<Audiomanager>().Play( stats._name+"hit" +index);
     }
     public void KnockBack()
     {
