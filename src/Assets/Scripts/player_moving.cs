@@ -677,21 +677,21 @@ public class player_moving : MonoBehaviour
             {
                 if (collision.transform.gameObject.tag == "character")
                 {
-                    stats1 stats = collision.transform.GetComponent<stats1>();
+                    stats1 enemy = collision.transform.GetComponent<stats1>();
                     FindObjectOfType<Audiomanager>().Play("shield_hit");
 
-                    if (stats.Can_Be_damaged && !stats.movement.dashing)
+                    if (enemy.Can_Be_damaged && !enemy.movement.dashing)
                     {
-                        stats.TakeHits(0);
+                        enemy.TakeHits(0);
                         stop_dash();
                     }
 
-                    else if (stats.movement.dashing)
+                    else if (enemy.movement.dashing)
                     {
-                        stats.movement.stop_dash();
+                        enemy.movement.stop_dash();
                         stop_dash();
-                        attack_scrip.KnockBack_(stats);
-                        stats.scrip.KnockBack_(this.stats);
+                        attack_scrip.KnockBack_(enemy);
+                        enemy.scrip.KnockBack_(stats);
                     }
                 }
 
@@ -724,21 +724,21 @@ public class player_moving : MonoBehaviour
         {
             if (collision.transform.gameObject.tag == "character")
             {
-                stats1 stats = collision.transform.GetComponent<stats1>();
-                if (stats.Can_Be_damaged && !stats.movement.dashing)
+                stats1 enemy = collision.transform.GetComponent<stats1>();
+                if (enemy.Can_Be_damaged && !enemy.movement.dashing)
                 {
                     FindObjectOfType<Audiomanager>().Play("hit_s2");
-                    stats.TakeHits(0);
+                    enemy.TakeHits(0);
                     stop_dash();
                 }
 
-                else if (stats.movement.dashing)
+                else if (enemy.movement.dashing)
                 {
                     FindObjectOfType<Audiomanager>().Play("shield_hit");
-                    stats.movement.stop_dash();
+                    enemy.movement.stop_dash();
                     stop_dash();
-                    attack_scrip.KnockBack_(stats);
-                    stats.scrip.KnockBack_(this.stats);
+                    attack_scrip.KnockBack_(enemy);
+                    enemy.scrip.KnockBack_(stats);
                 }
             }
 
