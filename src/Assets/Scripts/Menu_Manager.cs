@@ -30,7 +30,7 @@ public class Menu_Manager : MonoBehaviour
 
     private float menu_ost_volume;
     private float ingame_ost_volume;
-    private float sfx_ost_volume;
+    private float sfx_volume;
     // Start is called before the first frame update
     void Start()
     {
@@ -79,12 +79,12 @@ public class Menu_Manager : MonoBehaviour
     
    public void Done_volume_change()
     {
-        sfx_ost_volume = sliders[0].value;
+        sfx_volume = sliders[0].value;
         ingame_ost_volume = sliders[1].value;
         menu_ost_volume = sliders[2].value;
         FindObjectOfType<Audiomanager>().Change_sound_volume("menu_ost", 1 , menu_ost_volume);
         FindObjectOfType<Audiomanager>().Change_sound_volume("ingame_ost", 1, ingame_ost_volume);        
-        FindObjectOfType<Audiomanager>().Change_sound_volume("", 2, sfx_ost_volume);
+        FindObjectOfType<Audiomanager>().Change_sound_volume("", 2, sfx_volume);
         settings_volume_Ui.SetActive(false);
         start_Btn.gameObject.SetActive(true);
         controls.gameObject.SetActive(true);
